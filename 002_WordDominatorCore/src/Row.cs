@@ -360,7 +360,7 @@ namespace WordDominator.Core
                 //for each child edge
                 //convert letter into mask-bit
                 e = dawg.dawg[edge++];
-                if ((Traverse(e, column) & Const.WORD) != 0)
+                if ((Traverse(e, column + 1) & Const.WORD) != 0)
                     tempMask |= 1 << (e&Const.CHAR);
             }
             while ((e & Const.LAST) == 0); //Until last sibling
@@ -393,7 +393,7 @@ namespace WordDominator.Core
         }
 
         /// <summary>
-        /// This is meant to return the edge reached after matching the contiguous tiles from c, or
+        /// This returns the edge reached after matching the contiguous tiles from c, or
         /// 0 on a mismatch.
         /// </summary>
         int Traverse(int edge, int c)
@@ -411,12 +411,14 @@ namespace WordDominator.Core
                 {
                     edge = dawg.dawg[indx++];
                     if ((edge & Const.CHAR) == occ)
-                        c++;
+                        break;
                 }
                 
                 while ((edge & Const.LAST) == 0);
 
-                return 0;
+                if ((edge & Const.CHAR) != occ)
+                    return 0;
+                c++;
             }
 
             return edge;

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text;
 using WordDominator.Core;
@@ -52,8 +51,7 @@ namespace WordDominator.Tests
         [Fact]
         public void MovesAtEitherEndOfAWordAreOfferedAndMakeOnlyRealWords()
         {
-            Dawg.Instance.Func_GetDictionaryPath = null;
-            Dawg.Instance.Func_OpenDictionaryStream = name => File.OpenRead(Path.Combine(AppContext.BaseDirectory, "Assets", name + ".dat"));
+            App.Start();
             Assert.True(Dawg.Instance.LoadDict("sowpods"));
             Sock.InitTileValues(Const.LANGID_EN);
             Rack rack = new Rack();

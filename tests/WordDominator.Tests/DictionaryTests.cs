@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using WordDominator.Core;
 using Xunit;
 
@@ -7,21 +5,11 @@ namespace WordDominator.Tests
 {
     public class DictionaryTests
     {
-        // As the app does, but from Assets/ in the test's output folder (null when there is no such file).
-        static void OpenFromAssets()
-        {
-            Dawg.Instance.Func_GetDictionaryPath = null;
-            Dawg.Instance.Func_OpenDictionaryStream = name =>
-            {
-                string path = Path.Combine(AppContext.BaseDirectory, "Assets", name + ".dat");
-                return File.Exists(path) ? File.OpenRead(path) : null;
-            };
-        }
-
         [Fact]
         public void SwedishDictionaryLoadsFromAssetsAndChecksWords()
         {
-            OpenFromAssets();
+            // The app opens Assets/<name>.dat through NativePluggers, which WDActivity sets up.
+            App.Start();
             Assert.True(Dawg.Instance.LoadDict(Const.SWEDISH_DICT_RAK));
             Assert.True(Dawg.Instance.Checkword("HUS"));
             Assert.True(Dawg.Instance.Checkword("]L"));     // ÖL: Ö is code 29
@@ -31,7 +19,7 @@ namespace WordDominator.Tests
         [Fact]
         public void LoadDictReturnsFalseForANameWithoutFile()
         {
-            OpenFromAssets();
+            App.Start();
             Assert.False(Dawg.Instance.LoadDict("xx_nosuchdict"));
         }
     }

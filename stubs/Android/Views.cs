@@ -103,8 +103,13 @@ namespace Android.Views
 			(Left, Top, Right, Bottom) = (l, t, r, b);
 		}
 
+		// Draws at once (on nothing) once the view has a frame, where Android would draw soon.
 		public void Invalidate()
 		{
+			if (Width > 0)
+			{
+				OnDraw(new Canvas());
+			}
 		}
 
 		public void SetBackgroundResource(int resid)

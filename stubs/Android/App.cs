@@ -20,7 +20,6 @@ namespace Android.App
 	public sealed class ActivityAttribute : Attribute
 	{
 		public string? Label { get; set; }
-		public string? Icon { get; set; }
 		public bool MainLauncher { get; set; }
 	}
 
@@ -141,9 +140,7 @@ namespace Android.App
 		public Context Context { get; } = context;
 
 		// What the dialog shows (stand-in only).
-		public string? Title { get; private set; }
 		public string? Message { get; private set; }
-		public void SetTitle(string? title) => Title = title;
 		public void SetMessage(string? message) => Message = message;
 		public void SetButton(string text, EventHandler<DialogClickEventArgs> handler) => handlers[1] = handler;
 		public void SetButton2(string text, EventHandler<DialogClickEventArgs> handler) => handlers[2] = handler;

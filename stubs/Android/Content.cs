@@ -76,7 +76,6 @@ namespace Android.Content
 		ISharedPreferencesEditor PutBoolean(string key, bool value);
 		ISharedPreferencesEditor PutString(string key, string? value);
 		ISharedPreferencesEditor Remove(string key);
-		ISharedPreferencesEditor Clear();
 		bool Commit();
 		void Apply();
 	}
@@ -108,12 +107,6 @@ namespace Android.Content
 		public ISharedPreferencesEditor PutString(string key, string? value) => Put(key, value);
 		public ISharedPreferencesEditor Remove(string key) => Put(key, null);
 		public void Apply() => Commit();
-
-		public ISharedPreferencesEditor Clear()
-		{
-			values.Clear();
-			return this;
-		}
 
 		// A null value removes the key, as on Android.
 		private SharedPreferences Put(string key, string? value)

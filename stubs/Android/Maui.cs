@@ -21,8 +21,6 @@ namespace Microsoft.Maui.Storage
 	{
 		private static ISharedPreferences Store => ApplicationModel.Platform.AppContext.GetSharedPreferences("default_preferences", FileCreationMode.Private);
 
-		public static void Remove(string key) => Store.Edit().Remove(key).Apply();
-		public static void Clear() => Store.Edit().Clear().Apply();
 		public static string? Get(string key, string? defaultValue) => Store.GetString(key, defaultValue);
 		public static bool Get(string key, bool defaultValue) => Store.GetBoolean(key, defaultValue);
 		public static int Get(string key, int defaultValue) => Store.GetInt(key, defaultValue);

@@ -95,7 +95,6 @@ namespace Android.Views
 		public int Width => Right - Left;
 		public int Height => Bottom - Top;
 		public bool RequestFocus() => Focusable;
-		public virtual void Draw(Canvas canvas) => OnDraw(canvas);
 		public virtual bool OnTouchEvent(MotionEvent? e) => false;
 
 		public void Layout(int l, int t, int r, int b)

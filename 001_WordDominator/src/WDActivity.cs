@@ -56,7 +56,7 @@ public class WDActivity : Activity
         OnClick(Resource.Id.btnPlay, OnPlay);
         OnClick(Resource.Id.btnPass, () => { if (pData.bGamePlayable) PassTurn(); });
         OnClick(Resource.Id.btnClear, () => { pData.ClearMove(); Redraw(); });
-        OnClick(Resource.Id.btnNew, () => { pData.NewGame(); pData.SaveGame(); Redraw(); });
+        OnClick(Resource.Id.btnNew, StartNewGame);
         OnClick(Resource.Id.btnLanguage, () => StartActivityForResult(typeof(SetLanguageActivity), REQUEST_LANGUAGE));
         OnClick(Resource.Id.btnLevel, () => StartActivityForResult(typeof(SetLevelActivity), REQUEST_LEVEL));
         OnClick(Resource.Id.btnNoAd, () => StartActivity(typeof(NoAdActivity)));
@@ -104,11 +104,14 @@ public class WDActivity : Activity
     {
         base.OnActivityResult(requestCode, resultCode, data);
         if (resultCode == Result.FirstUser)
-        {
-            MyData.Instance().NewGame();
-            MyData.Instance().SaveGame();
-            Redraw();
-        }
+            StartNewGame();
+    }
+
+    private void StartNewGame()
+    {
+        MyData.Instance().NewGame();
+        MyData.Instance().SaveGame();
+        Redraw();
     }
 
     /// <summary>

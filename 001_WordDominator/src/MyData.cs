@@ -1466,6 +1466,9 @@ namespace WordDominator
 
 				if (board.FindTopMostLetterAt(x, leftMost + 1) != 0)
 					b2 = false;
+
+				if (board.FindTopMostLetterAt(x, leftMost) != 0)
+					b2 = false;
 			}
 
 			if (board.FindTopMostLetterAt(topMost - 1, leftMost) != 0)
@@ -1481,6 +1484,9 @@ namespace WordDominator
 
 				if (board.FindTopMostLetterAt(topMost + 1, y) != 0)
 					b2 = false;
+
+				if (board.FindTopMostLetterAt(topMost, y) != 0)
+					b2 = false;
 			}
 
 			if (board.FindTopMostLetterAt(topMost, leftMost - 1) != 0)
@@ -1489,8 +1495,9 @@ namespace WordDominator
 			if (board.FindTopMostLetterAt(topMost, rightMost + 1) != 0)
 				b2 = false;
 
-			// b2 stays true when no square next to the move holds a board letter. That is only
-			// allowed for the first move, which must then cover the center square.
+			// b2 stays true when no square next to the move or inside its span holds a board
+			// letter. That is only allowed for the first move, which must then cover the center
+			// square.
 			if (b2)
 			{
 				if (board.LaidTileCount() > 0)

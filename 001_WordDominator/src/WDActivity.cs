@@ -93,7 +93,12 @@ public class WDActivity : Activity
     protected override void OnPause()
     {
         base.OnPause();
-        MyData.Instance().SaveGame();
+        // The tiles of an unfinished move go back to the rack, so that the saved rack holds them.
+        MyData pData = MyData.Instance();
+        pData.ClearMove();
+        pData.SaveGame();
+        pData.SaveSettings();
+        Redraw();
     }
 
     /// <summary>

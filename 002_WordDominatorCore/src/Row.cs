@@ -316,7 +316,7 @@ namespace WordDominator.Core
 
         /// <summary>
         /// delta is -1 or +1 and the border cell stops the scan, because the border fill value is
-        /// 0.
+        /// 0. The border cell gets a mask of 0, so nothing can be placed there.
         /// </summary>
         public Mask getMask(int c, int delta)
         {
@@ -325,6 +325,8 @@ namespace WordDominator.Core
             {
                 ;
             }
+            if (c == 0 || c == Const.LEN - 1)
+                return new Mask { col = c };
             return getMask(c);
         }
 

@@ -59,6 +59,17 @@ namespace WordDominator.Tests
                 DragToSquare(word[i], down ? column : column + i, down ? row + i : row);
         }
 
+        /// <summary>
+        /// A move that spells word across from the 1-based square (x, y), as the board takes it.
+        /// </summary>
+        public static Move Across(string word, int x, int y)
+        {
+            Move move = new Move();
+            for (int i = 0; i < word.Length; i++)
+                move.AddTile(new DTile(x + i, y, word[i] - 64));
+            return move;
+        }
+
         public static DTile MoveTileAt(int column, int row) => Data.mCurrentMove.Tiles.Find(t => t.x == column + 1 && t.y == row + 1);
     }
 }

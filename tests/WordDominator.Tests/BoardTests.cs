@@ -11,11 +11,7 @@ namespace WordDominator.Tests
         private static Board BoardWithCat(Move move)
         {
             Board board = new Board();
-            Move cat = new Move();
-            cat.AddTile(new DTile(8, 8, 3));
-            cat.AddTile(new DTile(9, 8, 1));
-            cat.AddTile(new DTile(10, 8, 20));
-            board.Place(cat);
+            board.Place(App.Across("CAT", 8, 8));
             if (move != null)
                 board.Place(move);
             return board;
@@ -67,6 +63,25 @@ namespace WordDominator.Tests
             Assert.False(Offers(moves, (11, 8, 'A')));              // CATA is no word
             foreach (Move m in moves)
                 Assert.All(Words(BoardWithCat(m)), w => Assert.True(Dawg.Instance.Checkword(w), w));
+        }
+
+        [Fact]
+        public void WordsAgainstTheEdgesArePlacedAndNoMoveLeavesTheBoard()
+        {
+            App.Start();
+            Assert.True(Dawg.Instance.LoadDict("sowpods"));
+            Sock.InitTileValues(Const.LANGID_EN);
+            Board board = BoardWithCat(App.Across("CAT", 13, 15));  // on the bottom row, to the right edge
+            board.Place(App.Across("AT", 1, 1));                      // on the top row, from the left edge
+            Rack rack = new Rack();
+            rack.Clear();
+            foreach (char c in "SEARTNC")
+                rack.letter[c - 64]++;
+
+            Move[] moves = board.FindAllMoves(rack).ToArray();
+
+            Assert.NotEmpty(moves);
+            Assert.All(moves.SelectMany(m => m.Tiles), t => Assert.True(t.x is >= 1 and <= 15 && t.y is >= 1 and <= 15, $"{t.x},{t.y}"));
         }
     }
 }

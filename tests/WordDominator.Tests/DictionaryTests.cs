@@ -14,6 +14,7 @@ namespace WordDominator.Tests
             Assert.True(Dawg.Instance.Checkword("HUS"));
             Assert.True(Dawg.Instance.Checkword("]L"));     // ÖL: Ö is code 29
             Assert.False(Dawg.Instance.Checkword("HUSX"));
+            Assert.False(Dawg.Instance.Checkword("STOCKHOLM"));   // a name
         }
 
         [Fact]

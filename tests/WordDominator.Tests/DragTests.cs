@@ -15,7 +15,7 @@ namespace WordDominator.Tests
             Assert.IsType<WDActivity>(Launcher.Top);
             Assert.Equal(7, Data.playerRack.Count());
             Assert.Equal(0, Data.board.LaidTileCount());
-            Assert.Equal("You: 0  Computer: 0  Tiles left: 86", Launcher.Top.FindViewById<TextView>(Resource.Id.score_text).Text);
+            Assert.Equal("You: 0  Computer: 0  Tiles left: 84", Launcher.Top.FindViewById<TextView>(Resource.Id.score_text).Text);
         }
 
         [Fact]

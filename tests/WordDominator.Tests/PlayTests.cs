@@ -58,6 +58,20 @@ namespace WordDominator.Tests
         }
 
         [Fact]
+        public void AMoveAroundBoardLettersIsJoinedToThem()
+        {
+            Start();
+            Data.board.Place(Across("AT", 8, 8));
+            SetRack("BRSQXZV");
+            DragToSquare('B', 5, 7);
+            DragToSquare('R', 6, 7);
+            DragToSquare('S', 9, 7);
+            Launcher.Click(Resource.Id.btnPlay);
+            Assert.StartsWith("You played BRATS for 7 points.", Launcher.Dialog.Message);
+            Assert.Equal(7, Data.m_myScore);
+        }
+
+        [Fact]
         public void PassGivesTheTilesBackAndTheTurnToTheComputer()
         {
             Start();
@@ -113,10 +127,15 @@ namespace WordDominator.Tests
         {
             string home = Start();
             PlayStream();
+            Launcher.PressDialogButton(1);
             int[] rack = (int[])Data.playerRack.letter.Clone();
             int[] bag = (int[])Sock.Instance.letter.Clone();
             int laid = Data.board.LaidTileCount();
             int myScore = Data.m_myScore, opponentScore = Data.m_opponentScore;
+            // Two tiles placed in the bottom left corner, which no reply to STREAM reaches, and not played.
+            Launcher.Drag(RackX(0), RackY, SquareX(0), SquareY(14));
+            Launcher.Drag(RackX(0), RackY, SquareX(1), SquareY(14));
+            Assert.Equal(2, Data.mCurrentMove.TileCount());
 
             Launcher.Close();
             Start(home, null);
@@ -125,6 +144,7 @@ namespace WordDominator.Tests
             Assert.Equal(laid, Data.board.LaidTileCount());
             Assert.Equal('S' - 64, Data.board.FindTopMostLetterAt(7, 2));
             Assert.Equal((myScore, opponentScore), (Data.m_myScore, Data.m_opponentScore));
+            Assert.Equal(16, Preferences.Get("nBestWordScore", 0));
         }
 
         [Fact]
@@ -137,7 +157,7 @@ namespace WordDominator.Tests
             Assert.Equal(0, Data.board.LaidTileCount());
             Assert.Equal((0, 0), (Data.m_myScore, Data.m_opponentScore));
             Assert.Equal(7, Data.playerRack.Count());
-            Assert.Equal(86, Sock.Instance.Count());
+            Assert.Equal(84, Sock.Instance.Count());
         }
     }
 }

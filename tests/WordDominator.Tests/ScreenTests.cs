@@ -69,7 +69,7 @@ namespace WordDominator.Tests
             Launcher.PressDialogButton(1);
             Assert.IsType<WDActivity>(Launcher.Top);
             Assert.Equal("Spanish", Data.m_currentLanguage);
-            Assert.Equal(97 - 14, Sock.Instance.Count());
+            Assert.Equal(95 - 14, Sock.Instance.Count());
             Assert.True(Dawg.Instance.Checkword("NI[O"));   // NIÑO
 
             Launcher.Close();

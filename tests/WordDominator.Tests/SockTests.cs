@@ -9,8 +9,8 @@ namespace WordDominator.Tests
         [Fact]
         public void RacksAreDealtFromTheWholeTileSetUntilTheBagIsEmpty()
         {
-            // Spanish: 100 tiles less CH, LL and RR, which have no letter code.
-            int tiles = 97;
+            // Spanish: 100 tiles less CH, LL and RR, which have no letter code, and the two blanks.
+            int tiles = 95;
             Sock.InitTileValues(Const.LANGID_ES);
             Sock.Instance.Reset();
             Assert.Equal(tiles, Sock.Instance.Count());
@@ -21,6 +21,7 @@ namespace WordDominator.Tests
             {
                 rack = new Rack();
                 dealt += rack.Count();
+                Assert.Equal(0, rack.letter[30]);   // 30: the blank, '?'
                 Assert.True(rack.Count() == Const.RACK_SIZE || Sock.Instance.Count() == 0);
             }
             Assert.Equal(tiles, dealt);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -9,7 +10,8 @@ namespace WordDominator.MakeDict
     // Builds a dictionary file for Dawg.cs (DESIGN.md, "Dictionary files") from a word list, one word a line.
     // Usage: dotnet run --project tools/MakeDict -- <dictionary name> <word list> <output .dat>
     // A line's part before '/' is its word, so a hunspell .dic file works too. A list that is not
-    // valid UTF-8 is read as Latin-1 (wswedish and wnorwegian are).
+    // valid UTF-8 is read as Latin-1 (wswedish and wnorwegian are). Names and abbreviations are
+    // left out: entries written with a capital (in German, whose nouns have one, after the first letter).
     class Node
     {
         public int Id;
@@ -55,7 +57,10 @@ namespace WordDominator.MakeDict
             var set = new HashSet<string>();
             foreach (string line in text.Split('\n'))
             {
-                string w = Encode(line.Split('/')[0].Trim(), own);
+                string entry = line.Split('/')[0].Trim();
+                if (entry.Skip(name.StartsWith("de") ? 1 : 0).Any(char.IsUpper))
+                    continue;
+                string w = Encode(entry, own);
                 if (w != null && w.Length >= 2 && w.Length <= maxLen)
                     set.Add(w);
             }

@@ -1530,23 +1530,21 @@ namespace WordDominator
 
 
 		/// <summary>
-		/// Turns the internal codes '[', '\\' and ']' back into Å, Ä and Ö. This mapping is used
-		/// whatever the current language is.
+		/// Turns the internal codes '[', '\\' and ']' back into the current language's own
+		/// letters, as GetLetterId maps them the other way.
 		/// </summary>
 		private string LocalizeWord(string word)
 		{
-			if (word.Contains("["))
-			{
-				word = word.Replace('[', 'Å');
-			}
-			if (word.Contains("\\"))
-			{
-				word = word.Replace('\\', 'Ä');
-			}
-			if (word.Contains("]"))
-			{
-				word = word.Replace(']', 'Ö');
-			}
+			if (IsSwedish())
+				return word.Replace('[', 'Å').Replace('\\', 'Ä').Replace(']', 'Ö');
+			if (IsDanish() || IsNorwegian())
+				return word.Replace('[', 'Å').Replace('\\', 'Æ').Replace(']', 'Ø');
+			if (IsGerman())
+				return word.Replace('[', 'Ü').Replace('\\', 'Ä').Replace(']', 'Ö');
+			if (IsFrench())
+				return word.Replace('[', 'Ç');
+			if (IsSpanish())
+				return word.Replace('[', 'Ñ');
 			return word;
 		}
 

@@ -71,6 +71,10 @@ namespace WordDominator.Tests
             Assert.Equal("Spanish", Data.m_currentLanguage);
             Assert.Equal(95 - 14, Sock.Instance.Count());
             Assert.True(Dawg.Instance.Checkword("NI[O"));   // NIÑO
+            SetRack("NI[OXZQ");
+            Place("NI[O", 6, 7, false);
+            Launcher.Click(Resource.Id.btnPlay);
+            Assert.StartsWith("You played NIÑO for", Launcher.Dialog.Message);
 
             Launcher.Close();
             Start(home, null);

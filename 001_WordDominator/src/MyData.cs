@@ -535,7 +535,7 @@ namespace WordDominator
 			int ol = px;
 			int ot = py;
 			int ob = py;
-			for (int i = 0; i < nmax - 1; )
+			for (int i = 0; i <= nmax; )
 			{
 				for (int j = or; j <= ol; j++)
 				{
@@ -570,13 +570,12 @@ namespace WordDominator
 					}
 				}
 				if (or > 0) or--;
-				if (ol < nmax - 1) ol++;
+				if (ol < nmax) ol++;
 				if (ot > 0) ot--;
-				if (ob < nmax - 1) ob++;
-				// The loop ends once the ring is as wide as the board. Near an edge the ring can
-				// only grow on one side, so the search goes on until the whole span has been
-				// covered.
-				i = ol - or;
+				if (ob < nmax) ob++;
+				// Each pass checks one ring. Near an edge the ring can only grow on one side, so
+				// it takes nmax + 1 passes to reach the far edges from a corner square.
+				i++;
 			}
 			return false;
 		}

@@ -52,7 +52,7 @@ namespace WordDominator.Core
             try
             {
                 GC.Collect();
-                Stream stream = Func_OpenDictionaryStream(dictionary);
+                using Stream stream = Func_OpenDictionaryStream(dictionary);
                 var all = new byte[0];
 
 

@@ -16,7 +16,7 @@ namespace WordDominator.Core
         private const int HORIZONTAL = 0;
         private const int VERTICAL = 1;
         /// <summary>
-        /// Each row is one line of 15 squares. MultInit2 reads '*' as triple word, '+' as double
+        /// Each row is one line of 15 squares. MultInit reads '*' as triple word, '+' as double
         /// word, '3' as triple letter and '2' as double letter; any other character counts as 1.
         /// </summary>
         private char[][] multTemplate = new char[][]
@@ -84,7 +84,7 @@ namespace WordDominator.Core
         /// </summary>
         public void Reset()
         {
-            MultInit2();
+            MultInit();
             InitializeRowsWithArrays();
             fillArray(fill, 0);
             fillArray(cross, -1);
@@ -122,7 +122,7 @@ namespace WordDominator.Core
         /// transposed cell in the vertical copy. For example, template '*' at (0,0) gives wordMult
         /// 3 at [1][1] in both.
         /// </summary>
-        private void MultInit2()
+        private void MultInit()
         {
             for (int x = 0; x < Const.BOARDSIZE; x++)
             {
@@ -146,10 +146,10 @@ namespace WordDominator.Core
                             letter = 2;
                             break;
                     }
-                    wordMult[1][y + 1][x + 1] = word;
-                    wordMult[0][x + 1][y + 1] = word;
-                    letterMult[1][y + 1][x + 1] = letter;
-                    letterMult[0][x + 1][y + 1] = letter;
+                    wordMult[VERTICAL][y + 1][x + 1] = word;
+                    wordMult[HORIZONTAL][x + 1][y + 1] = word;
+                    letterMult[VERTICAL][y + 1][x + 1] = letter;
+                    letterMult[HORIZONTAL][x + 1][y + 1] = letter;
                 }
             }
         }
@@ -160,10 +160,10 @@ namespace WordDominator.Core
         /// </summary>
         private void InitializeRowsWithArrays()
         {
-            for (int i = 1; i <= 15; i++)
+            for (int i = 1; i <= Const.BOARDSIZE; i++)
             {
-                row[HORIZONTAL, i] = new Row(fill[HORIZONTAL][i], fill[HORIZONTAL][i - 1+0], fill[HORIZONTAL][i + 1+0], cross[HORIZONTAL][i], score[HORIZONTAL][i], wordMult[HORIZONTAL][i], letterMult[HORIZONTAL][i], true, i);
-                row[VERTICAL, i] = new Row(fill[VERTICAL][i], fill[VERTICAL][i - 1+0], fill[VERTICAL][i + 1+0], cross[VERTICAL][i], score[VERTICAL][i], wordMult[VERTICAL][i], letterMult[VERTICAL][i], false, i);
+                row[HORIZONTAL, i] = new Row(fill[HORIZONTAL][i], fill[HORIZONTAL][i - 1], fill[HORIZONTAL][i + 1], cross[HORIZONTAL][i], score[HORIZONTAL][i], wordMult[HORIZONTAL][i], letterMult[HORIZONTAL][i], true, i);
+                row[VERTICAL, i] = new Row(fill[VERTICAL][i], fill[VERTICAL][i - 1], fill[VERTICAL][i + 1], cross[VERTICAL][i], score[VERTICAL][i], wordMult[VERTICAL][i], letterMult[VERTICAL][i], false, i);
             }
         }
 
@@ -343,22 +343,22 @@ namespace WordDominator.Core
 
         public IEnumerable<Move> FindAllMoves(Rack rack)
         {
-            List<Move> m_Moves = new List<Move>();
+            List<Move> moves = new List<Move>();
             // The centre square (8,8) being empty means this is the first move, so only moves
             // through the middle of row 8 are generated.
-            if (fill[HORIZONTAL][8][8] == 0)
+            if (fill[HORIZONTAL][Const.MIDDLEROW][Const.MIDDLEROW] == 0)
             {
-                row[HORIZONTAL, 8].FirstAllMoves(m_Moves, rack);
+                row[HORIZONTAL, Const.MIDDLEROW].FirstAllMoves(moves, rack);
             }
             else
             {
-                for (int i = 1; i <= 15; i++)
+                for (int i = 1; i <= Const.BOARDSIZE; i++)
                 {
-                    row[HORIZONTAL, i].FindAllMoves(m_Moves, rack);
-                    row[VERTICAL, i].FindAllMoves(m_Moves, rack);
+                    row[HORIZONTAL, i].FindAllMoves(moves, rack);
+                    row[VERTICAL, i].FindAllMoves(moves, rack);
                 }
             }
-            return m_Moves;
+            return moves;
         }
 
     }

@@ -141,9 +141,6 @@ namespace WordDominator.Core
         /// </summary>
         public bool Checkword(string word)
         {
-            // indicates end of a valid word:
-            const int WORD = 0x40;
-
             int offset = 0; //position in string
             int len = word.Length;
 
@@ -163,7 +160,7 @@ namespace WordDominator.Core
                     edge = dawg[index++];
 
                     //Unpack the character
-                    char c = (char)unpackCharacterBits(edge & Const.CHAR);
+                    char c = unpackCharacterBits(edge & Const.CHAR);
                     if (x == c)
                     {
                         bFound = true;
@@ -175,7 +172,7 @@ namespace WordDominator.Core
                 if (!bFound) return false;
                 offset++;
             }
-            if ((edge & WORD) != 0) return true;
+            if ((edge & Const.WORD) != 0) return true;
             return false;
         }
 
@@ -184,7 +181,7 @@ namespace WordDominator.Core
         {
             // This maps edge code n to the character with code 64 + n, so code 1 becomes 'A'.
             // Input words must therefore use that same encoding.
-            return (char)((ushort)(ch & Const.CHAR) + 64);
+            return (char)((ch & Const.CHAR) + 64);
         }
 
 

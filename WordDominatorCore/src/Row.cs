@@ -142,7 +142,7 @@ namespace WordDominator.Core
                 int r = rack.Pick(letterIndex);  //also reduces rack
                 if (0!=r)
                 {
-                    letter[nletters++] = (ushort)r;
+                    letter[nletters++] = r;
                     Prefix(edge, maxprefix - 1, extendCol);  
                     nletters--;
                     // The rack is restored after each branch so sibling branches see the same
@@ -164,7 +164,7 @@ namespace WordDominator.Core
             int index = edge >> 8;
 
             int b = fill[c] & Const.CHAR;
-            int e = b & 31;
+            int e = b;
             if ((edge & Const.WORD) != 0 && e == 0)
                 Eval(c);
             if (index == 0)
@@ -188,7 +188,7 @@ namespace WordDominator.Core
                         if (t != 0) 
                         {
                             //If found
-                            letter[nletters++] = (ushort) t;	//Store letter on tentative move list
+                            letter[nletters++] = t;	//Store letter on tentative move list
                             Extend(edge, c + 1);			//Extend using child edge
                             nletters--;
                             rack.Replace(t);		//Restore rack for next search

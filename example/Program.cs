@@ -116,11 +116,11 @@ void Show()
             {
                 char laid = (char)data.board.FindTopMostLetterAt(c, r);
                 DTile? tile = data.mCurrentMove.Tiles.Find(t => t.x == c + 1 && t.y == r + 1);
-                return tile != null ? char.ToLower(tile.PrintLetter()) : laid == 0 ? '.' : Letters.LetterName(in laid);
+                return tile != null ? char.ToLower(tile.PrintLetter()) : laid == 0 ? '.' : Letters.LetterName(laid);
             }));
             Console.WriteLine($"  row {r,2}: {squares}");
         }
-        Console.WriteLine($"  rack: {string.Join(" ", data.playerRack.ToByteArray().Select(c => Letters.LetterName(in c)))}");
+        Console.WriteLine($"  rack: {string.Join(" ", data.playerRack.ToByteArray().Select(c => Letters.LetterName(c)))}");
     }
     if (Launcher.Top is ListActivity list)
     {

@@ -73,7 +73,7 @@ public class BoardView : View, DragSource, DropTarget
                     letter = tile.Letter;
                     paint.Alpha = (int)(255 * Const.TILE_TEMP_ALPHA);
                 }
-                Bitmap? image = letter == 0 ? null : pData.GetTileImage(Letters.LetterName(in letter));
+                Bitmap? image = letter == 0 ? null : pData.GetTileImage(Letters.LetterName(letter));
                 if (image != null)
                     canvas.DrawBitmap(image, null, GetSquareRect(x, y), paint);
             }
@@ -143,8 +143,7 @@ public class BoardView : View, DragSource, DropTarget
         if (tile == null)
             return true;
 
-        char letter = tile.Letter;
-        Bitmap? image = MyData.Instance().GetTileImage(Letters.LetterName(in letter));
+        Bitmap? image = MyData.Instance().GetTileImage(Letters.LetterName(tile.Letter));
         if (image == null)
             return false;
 

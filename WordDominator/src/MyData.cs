@@ -445,8 +445,7 @@ namespace WordDominator
 
 		public int GetLetterScore(char ch)
 		{
-			int nId = GetLetterId(ch);
-			return Sock.GetLetterScore(ref nId);
+			return Sock.GetLetterScore(GetLetterId(ch));
 		}
 
 		public int CountTilesRemaining()
@@ -794,8 +793,7 @@ namespace WordDominator
 					int nb = board.FindTopMostLetterAt(i, pTile.y);
 					if (nb == 0)
 						break;
-					char letter = (char)nb;
-					char ch = Letters.LetterName(ref letter);
+					char ch = Letters.LetterName((char)nb);
 					pResult += ch.ToString();
 				}
 			}
@@ -806,8 +804,7 @@ namespace WordDominator
 					int nb = board.FindTopMostLetterAt(pTile.x, i);
 					if (nb == 0)
 						break;
-					char letter = (char)nb;
-					char ch = Letters.LetterName(ref letter);
+					char ch = Letters.LetterName((char)nb);
 					pResult += ch.ToString();
 				}
 			}
@@ -1305,8 +1302,7 @@ namespace WordDominator
 						int temp = FindTopMostLetterAt(kx, pMoveTile.y, out bPartOfCurrentMove);
 						if (temp == 0)
 							break;
-						char letter = (char)(temp);
-						char ch = Letters.LetterName(ref letter);
+						char ch = Letters.LetterName((char)temp);
 						str += ch.ToString();
 
 						// Board multipliers are only applied for letters placed this turn.
@@ -1379,8 +1375,7 @@ namespace WordDominator
 						int nTemp = FindTopMostLetterAt(pMoveTile.x, ky, out bPartOfCurrentMove);
 						if (nTemp == 0)
 							break;
-						char letter = (char)(nTemp);
-						char ch = Letters.LetterName(ref letter);
+						char ch = Letters.LetterName((char)nTemp);
 						str += ch.ToString();
 
 						// Board multipliers are only applied for letters placed this turn.

@@ -118,8 +118,7 @@ public class RackView : View, DragSource, DropTarget
         // Slots beyond the current tile count stay blank.
         for (int i = 0; i < data.Length; ++i) // Iterate only up to current tile count
         {
-            var letter = data[i];
-            char letterName = Letters.LetterName(ref letter);
+            char letterName = Letters.LetterName(data[i]);
             Bitmap? tile = pData.GetTileImage(letterName);
             if (tile != null)
             {
@@ -208,8 +207,7 @@ public class RackView : View, DragSource, DropTarget
                 var rack = pData.playerRack;
                 // The displayed letter comes from the byte form; the rack entry itself is picked
                 // separately below.
-                char byteLetter = rack.ToByteArray()[index]; //Need byte representation, so it is displayed
-                var letter = Letters.LetterName(ref byteLetter);
+                var letter = Letters.LetterName(rack.ToByteArray()[index]); //Need byte representation, so it is displayed
                 var letterType = rack.GetAt(index);
 
                 Bitmap? tile = pData.GetTileImage(letter);

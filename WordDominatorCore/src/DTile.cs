@@ -38,7 +38,7 @@ namespace WordDominator.Core
 
         public char PrintLetter()
         {
-            return Letters.LetterName(in letter);
+            return Letters.LetterName(letter);
         }
     }
 }

@@ -52,7 +52,7 @@ namespace WordDominator.Core
             '*', '*', '*', '*', '*', '*', '*', '*'
         };
 
-        public static char LetterName(in char index)
+        public static char LetterName(char index)
         {
             return name[index];
         }

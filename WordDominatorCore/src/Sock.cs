@@ -80,7 +80,7 @@ namespace WordDominator.Core
             }
         }
 
-        public static int GetLetterScore(ref int id)
+        public static int GetLetterScore(int id)
         {
             return sock_value[id];
         }

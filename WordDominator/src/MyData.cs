@@ -1,17 +1,10 @@
 using Android.Content;
-using AndroidX.Core.View;
-using Com.Google.Android.Gms.Ads;
 using WordDominator.Core;
 using System;
 using System.IO;
 using System.Collections.Specialized;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Drawing;
 using System.Linq;
-using Serilog;
-using Serilog.Core;
-using static System.Net.Mime.MediaTypeNames;
 
 namespace WordDominator
 {

@@ -1,6 +1,6 @@
-// Stand-in for Android, not the real thing: Android.Views, Android.Widget, android.R's ids and the
-// AndroidX.Core.View namespace, only what the app calls. No layout engine, no drawing: the host
-// gives each view its frame (screen coordinates, no nesting).
+// Stand-in for Android, not the real thing: Android.Views, Android.Widget and android.R's ids, only
+// what the app calls. No layout engine, no drawing: the host gives each view its frame (screen
+// coordinates, no nesting).
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -166,13 +166,5 @@ namespace Android.Widget
 		public IListAdapter? Adapter { get; set; }
 		public int Count => Adapter?.Count ?? 0;
 		public Java.Lang.Object? GetItemAtPosition(int position) => Adapter?.GetItem(position);
-	}
-}
-
-namespace AndroidX.Core.View
-{
-	// Placeholder: MyData imports this namespace but calls nothing in it.
-	public static class ViewCompat
-	{
 	}
 }

@@ -53,11 +53,11 @@ namespace WordDominator
 
 		private MyData()
 		{
-			m_nCols = 15;
-			m_nRows = 15;
-			m_nPoolTiles = 7;
+			m_nCols = Const.N_COLUMNS;
+			m_nRows = Const.N_ROWS;
+			m_nPoolTiles = Const.RACK_SIZE;
 			m_currentLanguage = "Swedish (böjningar)";
-			m_difficultyLevel = 4;
+			m_difficultyLevel = Const.LEVEL_EXTREME;
 			board = new Board();
 			playerRack = new Rack();
 			computerRack = new Rack();
@@ -118,13 +118,13 @@ namespace WordDominator
 			catch (Exception e)
 			{
 				m_currentLanguage = "Swedish (böjningar)";
-				m_difficultyLevel = 3;				
+				m_difficultyLevel = Const.LEVEL_HARD;				
 			}
 			ChangeLanguage(m_currentLanguage);
-			if (m_difficultyLevel < 1)
-				m_difficultyLevel = 3;
-			if (m_difficultyLevel > 4)
-				m_difficultyLevel = 3;
+			if (m_difficultyLevel < Const.LEVEL_EASY)
+				m_difficultyLevel = Const.LEVEL_HARD;
+			if (m_difficultyLevel > Const.LEVEL_EXTREME)
+				m_difficultyLevel = Const.LEVEL_HARD;
 
 
 			return;
@@ -340,76 +340,76 @@ namespace WordDominator
 			{
 				m_currentLanguage = "Swedish (böjningar)";
 				dict.LoadDict("se_bojd");
-				Sock.InitTileValues(1);
+				Sock.InitTileValues(Const.LANGID_SE);
 			}
 			else
 				if (lang == "English (SOWPODS)")
 				{
 					m_currentLanguage = "English (SOWPODS)";
 					dict.LoadDict("sowpods");
-					Sock.InitTileValues(2);
+					Sock.InitTileValues(Const.LANGID_EN);
 				}
 				else
 					if (lang == "English (TWL)")
 					{
 						m_currentLanguage = "English (TWL)";
 						dict.LoadDict("twl06");
-						Sock.InitTileValues(2);
+						Sock.InitTileValues(Const.LANGID_EN);
 					}
 					else 
 					if (lang == "Danish")
 					{
 						m_currentLanguage = "Danish";
 						dict.LoadDict("dk");
-						Sock.InitTileValues(4);
+						Sock.InitTileValues(Const.LANGID_DK);
 					}
 					else
 						if (lang == "Spanish")
 						{
 							m_currentLanguage = "Spanish";
 							dict.LoadDict("es");
-							Sock.InitTileValues(8);
+							Sock.InitTileValues(Const.LANGID_ES);
 						}
 						else
 							if (lang == "Dutch")
 							{
 								m_currentLanguage = "Dutch";
 								dict.LoadDict("nl");
-								Sock.InitTileValues(9);
+								Sock.InitTileValues(Const.LANGID_NL);
 							}
 							else
 								if (lang == "French")
 								{
 									m_currentLanguage = "French";
 									dict.LoadDict("fr_max11");
-									Sock.InitTileValues(6);
+									Sock.InitTileValues(Const.LANGID_FR);
 								}
 								else
 									if (lang == "German")
 									{
 										m_currentLanguage = "German";
 										dict.LoadDict("de");
-										Sock.InitTileValues(5);
+										Sock.InitTileValues(Const.LANGID_DE);
 									}
 									else
 										if (lang == "Italian")
 										{
 											m_currentLanguage = "Italian";
 											dict.LoadDict("it_max9");
-											Sock.InitTileValues(7);
+											Sock.InitTileValues(Const.LANGID_IT);
 										}
 										else
 											if (lang == "Norwegian")
 											{
 												m_currentLanguage = "Norwegian";
 												dict.LoadDict("no_bm_max10");
-												Sock.InitTileValues(3);
+												Sock.InitTileValues(Const.LANGID_NO);
 											}
 											else
 				{
 					m_currentLanguage = "Swedish (grundform)";
 					dict.LoadDict("se_rak");
-					Sock.InitTileValues(1);
+					Sock.InitTileValues(Const.LANGID_SE);
 				}
 
 			CreateTileImages();
@@ -420,13 +420,13 @@ namespace WordDominator
 		public int ChangeLevel(String level)
 		{
 			if (level == "Easy")
-				m_difficultyLevel = 1;
+				m_difficultyLevel = Const.LEVEL_EASY;
 			else if (level == "Medium")
-				m_difficultyLevel = 2;
+				m_difficultyLevel = Const.LEVEL_MEDIUM;
 			else if (level == "Hard")
-				m_difficultyLevel = 3;
+				m_difficultyLevel = Const.LEVEL_HARD;
 			else
-				m_difficultyLevel = 4;
+				m_difficultyLevel = Const.LEVEL_EXTREME;
 			return 1;
 		}
 
@@ -443,8 +443,7 @@ namespace WordDominator
 
 		public int CountTilesRemaining()
 		{
-			Letters pLetters = Sock.Instance;
-			return pLetters.Count();
+			return Sock.Instance.Count();
 		}
 
 		public int NewGame()
@@ -519,7 +518,7 @@ namespace WordDominator
 		/// </summary>
 		public bool LocateNearestFreeNeighbour(ref int px, ref int py)
 		{
-			int nmax = 13 + 1;
+			int nmax = Const.BOARDSIZE - 1;
 			if (px < 0 || py < 0 || px > nmax || py > nmax)
 				return false;
 
@@ -689,15 +688,15 @@ namespace WordDominator
 
 			// Example: a best score of 40 gives thresholds of 10, 22 and 34. With a best score of
 			// 12, the minimum threshold is raised to 5 and the maximum to 10.
-			int extremeMin = (int)(pBestMove.score * 0.25f);
+			int extremeMin = (int)(pBestMove.score * Const.LEVEL_EASY_THREASHOLD);
 			if(extremeMin < 5)
 				extremeMin = 5;
 
-			int extremeMid = (int)(pBestMove.score * 0.55f);
+			int extremeMid = (int)(pBestMove.score * Const.LEVEL_MEDIUM_THREASHOLD);
 			if(extremeMid < 8)
 				extremeMid = 8;
 
-			int extremeMax = (int)(pBestMove.score * 0.87f);
+			int extremeMax = (int)(pBestMove.score * Const.LEVEL_HARD_THREASHOLD);
 			if(extremeMax < 10)
 				extremeMax = 10;
 			
@@ -737,13 +736,13 @@ namespace WordDominator
 			// computer places nothing, and the caller receives null just as when no move exists.
 			Move pSelectedMove = pExtremeKillMove;
 
-			if(m_difficultyLevel == 1)
+			if(m_difficultyLevel == Const.LEVEL_EASY)
 				pSelectedMove = pExtremeMinMove;
-			if(m_difficultyLevel == 2)
+			if(m_difficultyLevel == Const.LEVEL_MEDIUM)
 				pSelectedMove = pExtremeMidMove;
-			if(m_difficultyLevel == 3)
+			if(m_difficultyLevel == Const.LEVEL_HARD)
 				pSelectedMove = pExtremeMaxMove;
-			if(m_difficultyLevel == 4)
+			if(m_difficultyLevel == Const.LEVEL_EXTREME)
 				pSelectedMove = pExtremeKillMove;
 
 			if (pSelectedMove != null)
@@ -911,14 +910,14 @@ namespace WordDominator
 			MakeTileImage('X', 2131165474);
 			MakeTileImage('Y', 2131165479);
 			MakeTileImage('Z', 2131165481);
-			MakeTileImage2("aa", 2131165219);
-			MakeTileImage2("ae", 2131165301);
-			MakeTileImage2("oe", 2131165459);
-			MakeTileImage2("dansk_ae", 2131165345);
-			MakeTileImage2("dansk_oe", 2131165346);
-			MakeTileImage2("tysk_u", 2131165470);
-			MakeTileImage2("spansk_n", 2131165464);
-			MakeTileImage2("fransk_c", 2131165364);
+			MakeTileImage("aa", 2131165219);
+			MakeTileImage("ae", 2131165301);
+			MakeTileImage("oe", 2131165459);
+			MakeTileImage("dansk_ae", 2131165345);
+			MakeTileImage("dansk_oe", 2131165346);
+			MakeTileImage("tysk_u", 2131165470);
+			MakeTileImage("spansk_n", 2131165464);
+			MakeTileImage("fransk_c", 2131165364);
 			
 			GC.Collect();
 			return 1;
@@ -987,7 +986,7 @@ namespace WordDominator
 		}
 
 
-		private int MakeTileImage2(string letter, int resourceId)
+		private int MakeTileImage(string letter, int resourceId)
 		{
 			char c = '\0';
 			// The extra letters are stored as the characters 91, 92 and 93, which are '[', '\\'
@@ -1000,7 +999,7 @@ namespace WordDominator
 			else if (letter == "oe" || letter == "dansk_oe")
 				c = (char)93;
 
-			int score = GetLetterScore((char)(c));
+			int score = GetLetterScore(c);
 
 			return InternalMakeTileImage(score, letter, resourceId);
 		}
@@ -1009,10 +1008,7 @@ namespace WordDominator
 		{
 			int score = GetLetterScore(letter);
 
-			string sletter = "";
-			sletter += letter.ToString();
-
-			return InternalMakeTileImage(score, sletter, resourceId);
+			return InternalMakeTileImage(score, letter.ToString(), resourceId);
 		}
 		
 		/// <summary>
@@ -1250,21 +1246,21 @@ namespace WordDominator
 			// ---------------------------------------------------------------------
 
 
-			bool bFoundNewWord1 = true;
+			bool bHorizontalMove = true;
 
 			// With more than one tile, the first two tiles show the direction of the move. Tiles
-			// sharing a row make a horizontal main word, so bFoundNewWord1 stays true.
+			// sharing a row make a horizontal main word, so bHorizontalMove stays true.
 			if (nCount > 1)
 			{
 				DTile pTile1 = mCurrentMove.ObjectAtIndex(0);
 				DTile pTile2 = mCurrentMove.ObjectAtIndex(1);
 
 				if (pTile1.y != pTile2.y)
-					bFoundNewWord1 = false;
+					bHorizontalMove = false;
 			}
 
-			bool bFoundNewWord2 = true;
-			bool bFoundNewWord3 = true;
+			bool bCheckHorizontalWords = true;
+			bool bCheckVerticalWords = true;
 			int nScore2 = 0;
 
 			foreach (DTile pMoveTile in mCurrentMove.Tiles)
@@ -1336,11 +1332,11 @@ namespace WordDominator
 					if (str.Length > 1)
 					{
 						// Check that new horizontal words are valid
-						if (bFoundNewWord2)
+						if (bCheckHorizontalWords)
 						{
 							// Don't check the same word twice
-							if (bFoundNewWord1)
-								bFoundNewWord2 = false;	// Skip check in next loop.    
+							if (bHorizontalMove)
+								bCheckHorizontalWords = false;	// Skip check in next loop.    
 
 							bool val = SpellCheckWord(str);
 							if (val)
@@ -1350,7 +1346,7 @@ namespace WordDominator
 							}
 							if (!val)
 							{
-								Android.Util.Log.Debug("tj", "Invalid move. Horiz " + str + "%s is invalid");
+								Android.Util.Log.Debug("tj", "Invalid move. Horiz " + str + " is invalid");
 								return false;
 							}
 						}
@@ -1400,11 +1396,11 @@ namespace WordDominator
 					if (str.Length > 1)
 					{
 						// Check that new vertical words are valid
-						if (bFoundNewWord3)
+						if (bCheckVerticalWords)
 						{
 							// skip duplicate
-							if (!bFoundNewWord1)
-								bFoundNewWord3 = false; // The same word as before
+							if (!bHorizontalMove)
+								bCheckVerticalWords = false; // The same word as before
 
 							bool val = SpellCheckWord(str);
 							if (val)
@@ -1424,68 +1420,68 @@ namespace WordDominator
 
 			// ---------------------------------------------------------------------
 			// Check that we are not playing all tiles separately 
-			int topMost = 17;
-			int bottomMost = -1;
 			int leftMost = 17;
 			int rightMost = -1;
+			int topMost = 17;
+			int bottomMost = -1;
 
-		    foreach (DTile tilefisk in mCurrentMove.Tiles)
+		    foreach (DTile t in mCurrentMove.Tiles)
 			{
-				if (tilefisk != null)
+				if (t != null)
 				{
-					if (tilefisk.x <= topMost)
-						topMost = tilefisk.x;
-					if (tilefisk.x >= bottomMost)
-						bottomMost = tilefisk.x;
-					if (tilefisk.y <= leftMost)
-						leftMost = tilefisk.y;
-					if (tilefisk.y >= rightMost)
-						rightMost = tilefisk.y;
+					if (t.x <= leftMost)
+						leftMost = t.x;
+					if (t.x >= rightMost)
+						rightMost = t.x;
+					if (t.y <= topMost)
+						topMost = t.y;
+					if (t.y >= bottomMost)
+						bottomMost = t.y;
 				}
 			}
 
 
-			bool b2 = true;
-			for (int x = topMost; x <= bottomMost; x++)
+			bool bNoBoardLetterNear = true;
+			for (int x = leftMost; x <= rightMost; x++)
 			{
-				if (board.FindTopMostLetterAt(x, leftMost - 1) != 0)
-					b2 = false;
+				if (board.FindTopMostLetterAt(x, topMost - 1) != 0)
+					bNoBoardLetterNear = false;
 
-				if (board.FindTopMostLetterAt(x, leftMost + 1) != 0)
-					b2 = false;
+				if (board.FindTopMostLetterAt(x, topMost + 1) != 0)
+					bNoBoardLetterNear = false;
 
-				if (board.FindTopMostLetterAt(x, leftMost) != 0)
-					b2 = false;
+				if (board.FindTopMostLetterAt(x, topMost) != 0)
+					bNoBoardLetterNear = false;
 			}
 
-			if (board.FindTopMostLetterAt(topMost - 1, leftMost) != 0)
-				b2 = false;
+			if (board.FindTopMostLetterAt(leftMost - 1, topMost) != 0)
+				bNoBoardLetterNear = false;
 
-			if (board.FindTopMostLetterAt(bottomMost + 1, leftMost) != 0)
-				b2 = false;
+			if (board.FindTopMostLetterAt(rightMost + 1, topMost) != 0)
+				bNoBoardLetterNear = false;
 
-			for (int y = leftMost; y <= rightMost; y++)
+			for (int y = topMost; y <= bottomMost; y++)
 			{
-				if (board.FindTopMostLetterAt(topMost - 1, y) != 0)
-					b2 = false;
+				if (board.FindTopMostLetterAt(leftMost - 1, y) != 0)
+					bNoBoardLetterNear = false;
 
-				if (board.FindTopMostLetterAt(topMost + 1, y) != 0)
-					b2 = false;
+				if (board.FindTopMostLetterAt(leftMost + 1, y) != 0)
+					bNoBoardLetterNear = false;
 
-				if (board.FindTopMostLetterAt(topMost, y) != 0)
-					b2 = false;
+				if (board.FindTopMostLetterAt(leftMost, y) != 0)
+					bNoBoardLetterNear = false;
 			}
 
-			if (board.FindTopMostLetterAt(topMost, leftMost - 1) != 0)
-				b2 = false;
+			if (board.FindTopMostLetterAt(leftMost, topMost - 1) != 0)
+				bNoBoardLetterNear = false;
 
-			if (board.FindTopMostLetterAt(topMost, rightMost + 1) != 0)
-				b2 = false;
+			if (board.FindTopMostLetterAt(leftMost, bottomMost + 1) != 0)
+				bNoBoardLetterNear = false;
 
-			// b2 stays true when no square next to the move or inside its span holds a board
-			// letter. That is only allowed for the first move, which must then cover the center
-			// square.
-			if (b2)
+			// bNoBoardLetterNear stays true when no square next to the move or inside its span holds
+			// a board letter. That is only allowed for the first move, which must then cover the
+			// center square.
+			if (bNoBoardLetterNear)
 			{
 				if (board.LaidTileCount() > 0)
 				{

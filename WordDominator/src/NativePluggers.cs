@@ -3,7 +3,6 @@ using System.IO;
 using Android.Content;
 using WordDominator.Core;
 using Environment=System.Environment;
-using App=Microsoft.Maui.ApplicationModel.Platform;
 
 namespace WordDominator;
 

@@ -157,8 +157,7 @@ public class RackView : View, DragSource, DropTarget
 
     public void onDragEnter(DragSource source, int x, int y, int xOffset, int yOffset, DragView dv, object dragInfo)
     {
-        int color = Resource.Drawable.hint_gradient_enter;
-        SetBackgroundResource(color);
+        SetBackgroundResource(Resource.Drawable.hint_gradient_enter);
     }
 
     public void onDragOver(DragSource? source, int x, int y, int xOffset, int yOffset, DragView? dv, object? dragInfo)
@@ -167,8 +166,7 @@ public class RackView : View, DragSource, DropTarget
 
     public void onDragExit(DragSource? source, int x, int y, int xOffset, int yOffset, DragView? dv, object? dragInfo)
     {
-        int color = Resource.Drawable.hint_gradient_exit;
-        SetBackgroundResource(color);
+        SetBackgroundResource(Resource.Drawable.hint_gradient_exit);
     }
 
     public bool acceptDrop(DragSource source, int x, int y, int xOffset, int yOffset, DragView dv, object dragInfo)
@@ -219,22 +217,17 @@ public class RackView : View, DragSource, DropTarget
                 // The drag image is a fifth of the rack width, centred on the finger by the
                 // offsets below.
                 int tileSize = Width / 5;
-                int scaledWidth = tileSize;
-                int scaledHeight = tileSize;
-                Bitmap scaled = Bitmap.CreateScaledBitmap(tile, scaledWidth, scaledHeight, false);
+                Bitmap scaled = Bitmap.CreateScaledBitmap(tile, tileSize, tileSize, false);
 
                 if (mDragController != null)
                 {
-                    var dragSource = this;
-                    int _x = x - tileSize / 2;
-                    int _y = y - tileSize / 2;
                     // A position of -1, -1 marks a tile that is not on the board yet.
                     DTile tDTile = new DTile(-1, -1, letterType);
                     // The letter leaves the rack before the drag starts; a failed drop puts it
                     // back in onDropCompleted.
                     pData.playerRack.Pick(letterType);
                     Invalidate();
-                    mDragController.startDrag(scaled, _x, _y, 0, 0, scaled.Width, scaled.Height, dragSource, tDTile, DragController.DRAG_ACTION_MOVE);
+                    mDragController.startDrag(scaled, x - tileSize / 2, y - tileSize / 2, 0, 0, scaled.Width, scaled.Height, this, tDTile, DragController.DRAG_ACTION_MOVE);
                 }
             }
             // Down is consumed even when no tile is hit, so the view keeps receiving the gesture.

@@ -149,7 +149,7 @@ public class SetLanguageActivity : ListActivity
         {
             string? lang = val["line1"] as string;
             if (lang != null)
-                m_SelectedCurrentLanguage = lang as string;
+                m_SelectedCurrentLanguage = lang;
         }
     }
 

@@ -47,19 +47,19 @@ public class SetLevelActivity : ListActivity
 		MyData pData = MyData.Instance();
 		m_SelectedCurrentLevel = pData.m_difficultyLevel;
 		// Levels run 1 to 4; any other stored value is shown and treated as Extreme.
-		if (m_SelectedCurrentLevel == 1)
+		if (m_SelectedCurrentLevel == Const.LEVEL_EASY)
 			m_SelectedCurrentLevelStr = "Easy";
-		else if (m_SelectedCurrentLevel == 2)
+		else if (m_SelectedCurrentLevel == Const.LEVEL_MEDIUM)
 			m_SelectedCurrentLevelStr = "Medium";
-		else if (m_SelectedCurrentLevel == 3)
+		else if (m_SelectedCurrentLevel == Const.LEVEL_HARD)
 			m_SelectedCurrentLevelStr = "Hard";
-		else if (m_SelectedCurrentLevel == 4)
+		else if (m_SelectedCurrentLevel == Const.LEVEL_EXTREME)
 			m_SelectedCurrentLevelStr = "Extreme";
 		else
 		{
 			// A forced 4 here can differ from the stored level, so closing without a change still
 			// shows the warning.
-			m_SelectedCurrentLevel = 4;
+			m_SelectedCurrentLevel = Const.LEVEL_EXTREME;
 			m_SelectedCurrentLevelStr = "Extreme";
 		}
 
@@ -118,13 +118,13 @@ public class SetLevelActivity : ListActivity
 				// The number and the label must stay in step, since the comparison uses the number
 				// and the change uses the label.
 				if (m_SelectedCurrentLevelStr.Equals("Easy"))
-					m_SelectedCurrentLevel = 1;
+					m_SelectedCurrentLevel = Const.LEVEL_EASY;
 				else if (m_SelectedCurrentLevelStr.Equals("Medium"))
-					m_SelectedCurrentLevel = 2;
+					m_SelectedCurrentLevel = Const.LEVEL_MEDIUM;
 				else if (m_SelectedCurrentLevelStr.Equals("Hard"))
-					m_SelectedCurrentLevel = 3;
+					m_SelectedCurrentLevel = Const.LEVEL_HARD;
 				else if (m_SelectedCurrentLevelStr.Equals("Extreme"))
-					m_SelectedCurrentLevel = 4;
+					m_SelectedCurrentLevel = Const.LEVEL_EXTREME;
 			}
 		}
 	}

@@ -1140,7 +1140,7 @@ namespace WordDominator
 			{
 				if (t != null)
 				{
-					t.runtimeTag = 0;
+					t.runtimeTag = Const.TILE_TAG_0;
 
 					if (nTempX < 0)
 					{
@@ -1323,7 +1323,7 @@ namespace WordDominator
 
 							if (nTemp != 0 && !bPartOfCurrentMove)
 							{
-								pMoveTile.runtimeTag = 1;
+								pMoveTile.runtimeTag = Const.TILE_TAG_1;
 								break;
 							}
 						}
@@ -1388,7 +1388,7 @@ namespace WordDominator
 							bPartOfCurrentMove = false;
 							if (FindTopMostLetterAt(pMoveTile.x, ky, out bPartOfCurrentMove) != 0 && !bPartOfCurrentMove)
 							{
-								pMoveTile.runtimeTag = 1;
+								pMoveTile.runtimeTag = Const.TILE_TAG_1;
 								break;
 							}
 						}

@@ -222,7 +222,7 @@ public class RackView : View, DragSource, DropTarget
                 if (mDragController != null)
                 {
                     // A position of -1, -1 marks a tile that is not on the board yet.
-                    DTile tDTile = new DTile(-1, -1, letterType);
+                    DTile tDTile = new DTile(Const.TILE_POS_POOL, Const.TILE_POS_POOL, letterType);
                     // The letter leaves the rack before the drag starts; a failed drop puts it
                     // back in onDropCompleted.
                     pData.playerRack.Pick(letterType);
